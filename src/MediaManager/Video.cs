@@ -50,8 +50,8 @@ namespace MediaManager {
 			m_strSize = sSize.ToString("N0") + " KB";
             m_strLocation = fi.FullName;
             ReadVideoTags(filename);
-            // An empty tag falls back to the file name, so "C:\v\clip.avi" gives "clip".
-            if (m_strTitle.Length == 0) {
+            // An empty or unread tag falls back to the file name, so "C:\v\clip.avi" gives "clip".
+            if (String.IsNullOrEmpty(m_strTitle)) {
                 m_strTitle = Path.GetFileNameWithoutExtension(filename);
             }
         }
