@@ -37,13 +37,18 @@ namespace MediaManager
             this.Unloaded += reUnloaded;
         }
         /// <summary>
-        /// Unloading stops and closes the media so playback does not continue after the element
-        /// leaves the tree; errors are ignored.
+        /// Unloading stops and closes the media and stops the position timer, so neither playback
+        /// nor the timer continues after the element leaves the tree; errors are ignored. The
+        /// timer starts again when media opens.
         /// </summary>
         private void REZN8MediaElement_Unloaded(object sender, RoutedEventArgs e)
         {
             try
             {
+                if (_timer != null)
+                {
+                    _timer.Stop();
+                }
                 CloseTheVideo();
             }
             catch (Exception)
