@@ -107,7 +107,8 @@ namespace WMFMetadataReader
         }
 
         /// <summary>
-        /// Bytes are read as two-byte UTF-16 characters in machine order. The loop stops two bytes
+        /// Bytes are read as two-byte UTF-16 characters in machine order, or big-endian after an FE FF
+        /// byte-order mark; a mark itself is not returned. The loop stops two bytes
         /// short of the end, dropping the terminator, so 48 00 69 00 00 00 becomes "Hi".
         /// </summary>
         private string ConvertAttrToString(byte[] pbValue, ushort dwValueLen)
@@ -122,9 +123,9 @@ namespace WMFMetadataReader
                 // With a byte-order mark, values shorter than 4 bytes decode to an empty string.
                 if (4 <= dwValueLen)
                 {
-                    for (int i = 0; i < pbValue.Length-2; i += 2)
+                    for (int i = 2; i < pbValue.Length-2; i += 2)
                     {
-                        retString += (Convert.ToString(BitConverter.ToChar(pbValue, i)));
+                        retString += (Convert.ToString((char)((pbValue[i] << 8) | pbValue[i + 1])));
                     }
                 }
             }
@@ -132,7 +133,7 @@ namespace WMFMetadataReader
             {
                 if (4 <= dwValueLen)
                 {
-                    for (int i = 0; i < pbValue.Length-2; i += 2)
+                    for (int i = 2; i < pbValue.Length-2; i += 2)
                     {
                         retString += (Convert.ToString(BitConverter.ToChar(pbValue, i)));
                     }
