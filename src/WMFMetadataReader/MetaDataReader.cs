@@ -47,9 +47,9 @@ namespace WMFMetadataReader
         private IWMHeaderInfo3 HeaderInfo3=null;
         public string GetFieldByName(string attrName)
         {
-            string addr = "";
+            string attrValue = "";
             // Any failure, such as a missing attribute, is swallowed and the caller gets whatever
-            // addr holds, normally an empty string.
+            // attrValue holds, normally an empty string.
             try
             {
                 // Stream number 0 addresses file-level attributes.
@@ -73,7 +73,7 @@ namespace WMFMetadataReader
                     case WMT_ATTR_DATATYPE.WMT_TYPE_WORD:
                         break;
                     case WMT_ATTR_DATATYPE.WMT_TYPE_STRING:
-                        addr = ConvertAttrToString(pValue, pdwSize);
+                        attrValue = ConvertAttrToString(pValue, pdwSize);
                         break;
                     case WMT_ATTR_DATATYPE.WMT_TYPE_BINARY:
                         break;
@@ -86,11 +86,11 @@ namespace WMFMetadataReader
                             if (0 != time)
                             {
                                 TimeSpan timespan = new TimeSpan((long)time);
-                                addr = timespan.ToString();
+                                attrValue = timespan.ToString();
                                 // A whole-second value has no '.', so Substring throws and the
                                 // catch returns the untrimmed string.
-                                int index = addr.LastIndexOf(".");
-                                addr = addr.Substring(0, index);
+                                int index = attrValue.LastIndexOf(".");
+                                attrValue = attrValue.Substring(0, index);
                             }
                         }
                         break;
@@ -103,7 +103,7 @@ namespace WMFMetadataReader
             catch (Exception)
             {
             }
-            return addr;
+            return attrValue;
         }
 
         /// <summary>
