@@ -118,24 +118,24 @@ namespace WMFMetadataReader
             {
                 retString = "";
             }
-            else if (0xFE == Convert.ToInt16(pbValue[0]) && 0xFF == Convert.ToInt16(pbValue[1]))
+            else if (0xFE == pbValue[0] && 0xFF == pbValue[1])
             {
                 // With a byte-order mark, values shorter than 4 bytes decode to an empty string.
                 if (4 <= dwValueLen)
                 {
                     for (int i = 2; i < pbValue.Length-2; i += 2)
                     {
-                        retString += (Convert.ToString((char)((pbValue[i] << 8) | pbValue[i + 1])));
+                        retString += (char)((pbValue[i] << 8) | pbValue[i + 1]);
                     }
                 }
             }
-            else if (0xFF == Convert.ToInt16(pbValue[0]) && 0xFE == Convert.ToInt16(pbValue[1]))
+            else if (0xFF == pbValue[0] && 0xFE == pbValue[1])
             {
                 if (4 <= dwValueLen)
                 {
                     for (int i = 2; i < pbValue.Length-2; i += 2)
                     {
-                        retString += (Convert.ToString(BitConverter.ToChar(pbValue, i)));
+                        retString += BitConverter.ToChar(pbValue, i);
                     }
                 }
             }
@@ -150,7 +150,7 @@ namespace WMFMetadataReader
                         // anything after it.
                         if(pbValue[i]==0x00 && pbValue[i+1]==0x00)
                             break;
-                        retString += (Convert.ToString(BitConverter.ToChar(pbValue, i)));
+                        retString += BitConverter.ToChar(pbValue, i);
                     }
                 }
             }
