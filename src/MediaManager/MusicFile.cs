@@ -77,7 +77,7 @@ namespace MediaManager {
         /// must be non-empty.
         /// </summary>
         public override string GetLocation(string strPath) {
-            string strLocation = strPath.Clone() as string;
+            string strLocation = strPath;
             if ('\\' != strLocation[strLocation.Length - 1]) {
                 strLocation += "\\";
             }

@@ -57,7 +57,7 @@ namespace MediaManager
         {
             string strLocation;
 
-            strLocation = strPath.Clone() as string;
+            strLocation = strPath;
             // A trailing backslash is added only when absent, so "C:\Lib" and "C:\Lib\" both give
             // "C:\Lib\PICTURE\" plus the base file name.
             if ('\\' != strLocation[strLocation.Length - 1])
