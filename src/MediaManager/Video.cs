@@ -46,8 +46,7 @@ namespace MediaManager {
             m_nSize = (uint)fi.Length;
             // Integer division truncates, so 1,536,500 bytes shows as "1,500 KB", with culture
             // grouping.
-            System.Int64 sSize = fi.Length / 1024;
-			m_strSize = sSize.ToString("N0") + " KB";
+            m_strSize = (fi.Length / 1024).ToString("N0") + " KB";
             m_strLocation = fi.FullName;
             ReadVideoTags(filename);
             // An empty or unread tag falls back to the file name, so "C:\v\clip.avi" gives "clip".
