@@ -116,12 +116,9 @@ namespace MediaManager
 
 			// Native order is create, add items, save, then release.
 			CreatePlaylist(strName, chDrive);
-			string attr, loc;
 			foreach (MusicFile msf in Musics)
 			{
-				attr = Getter(msf);
-				loc = msf.Location;
-				AddPlaylistItem(attr, loc);
+				AddPlaylistItem(Getter(msf), msf.Location);
 			}
 			SavePlaylist();
 			ReleasePlaylist();
